@@ -1,0 +1,41 @@
+using Unity.Collections;
+using Unity.RenderStreaming;
+using UnityEngine;
+
+namespace GartaTixWASM.GartaTixPreview
+{
+    public class AutoAudioFilter : MonoBehaviour
+    {
+        private AudioStreamSender _sender;
+
+        public void SetSender(AudioStreamSender sender)
+        {
+            _sender = sender;
+        }
+
+        public void Awake()
+        {
+        }
+
+        /// <summary>
+        /// Runs on the audio thread; only passes samples on when a sender is set and its source is
+        /// APIOnly, so other source modes never get duplicate data.
+        /// </summary>
+        private void OnAudioFilterRead(float[] data, int channels)
+        {
+            if (_sender == null || _sender.source != AudioStreamSource.APIOnly)
+                return;
+
+            // The temp native copy exists only for this call and is disposed right after SetData
+            // returns.
+            NativeArray<float> audioData = new(data, Allocator.Temp);
+            _sender.SetData(audioData.AsReadOnly(), channels);
+            audioData.Dispose();
+        }
+
+        public void OnDestroy()
+        {
+            _sender = null;
+        }
+    }
+}
