@@ -1,0 +1,7 @@
+namespace GartaTixWASM
+{
+    public static class WXRuntimeExtEnvDef
+    {
+        public static bool IsPreviewing;
+    }
+}
