@@ -1,5 +1,5 @@
 // A plain stand-in of the Unity editor (UnityEditor), not Unity: only the members the package
-// calls, and the host's part
+// calls, the internal game view types its resizer reaches by reflection, and the host's part
 // (EditorApplication.EnterPlaymode, Step, ExitPlaymode).
 using System;
 using System.Collections.Generic;
@@ -141,5 +141,73 @@ namespace UnityEditor
                 component.Call("OnDestroy");
             }
         }
+    }
+
+    internal class GameView : EditorWindow
+    {
+        internal int selectedSizeIndex { get; set; }
+        internal Vector2 targetSize { get; set; }
+
+        internal Vector2 targetRenderSize
+        {
+            get
+            {
+                var size = GameViewSizes.instance.currentGroup.GetGameViewSize(selectedSizeIndex);
+                return new Vector2(size.width, size.height);
+            }
+        }
+
+        /// <summary>
+        /// The stand-in draws nothing, so there is no zoom area to fit.
+        /// </summary>
+        private void UpdateZoomAreaAndParent()
+        {
+        }
+    }
+
+    internal class GameViewSizes : ScriptableSingleton<GameViewSizes>
+    {
+        public GameViewSizeGroup currentGroup { get; } = new();
+
+        /// <summary>
+        /// Unity saves the size list to the editor's preferences; the stand-in keeps it in memory.
+        /// </summary>
+        public void SaveToHDD()
+        {
+        }
+    }
+
+    internal class GameViewSizeGroup
+    {
+        private readonly List<GameViewSize> m_Sizes = new();
+
+        public int GetTotalCount() => m_Sizes.Count;
+
+        public GameViewSize GetGameViewSize(int index) => m_Sizes[index];
+
+        public void AddCustomSize(GameViewSize size) => m_Sizes.Add(size);
+    }
+
+    internal enum GameViewSizeType
+    {
+        AspectRatio,
+        FixedResolution,
+    }
+
+    internal class GameViewSize
+    {
+        public GameViewSize(GameViewSizeType type, int width, int height, string baseText)
+        {
+            sizeType = type;
+            this.width = width;
+            this.height = height;
+            this.baseText = baseText;
+        }
+
+        public GameViewSizeType sizeType { get; }
+        public int width { get; set; }
+        public int height { get; set; }
+        public string baseText { get; }
+        public string displayText => $"{baseText} ({width}x{height})";
     }
 }
