@@ -30,7 +30,7 @@ namespace GartaTix.Tests
 
             Frame(Touch(1, TouchPhase.Ended, 50, 60));
             Assert.False(markers[0].gameObject.activeSelf);
-            Frame(Touch(3, TouchPhase.Began, 70, 80));
+            Frame(Touch(1, TouchPhase.Began, 70, 80));
             Assert.Equal((true, new Vector3(70, 80, 0)), (markers[0].gameObject.activeSelf, markers[0].position));
         }
 
