@@ -107,14 +107,30 @@ namespace UnityEditor
             : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
+    [AttributeUsage(AttributeTargets.Class)]
+    public class InitializeOnLoadAttribute : Attribute
+    {
+    }
+
+    public enum PlayModeStateChange
+    {
+        EnteredEditMode,
+        ExitingEditMode,
+        EnteredPlayMode,
+        ExitingPlayMode,
+    }
+
     public static class EditorApplication
     {
         private static int s_FirstPlayModeObject;
+
+        public static event Action<PlayModeStateChange> playModeStateChanged;
 
         public static void EnterPlaymode()
         {
             SceneManager.ReloadDomain();
             s_FirstPlayModeObject = GameObject.all.Count;
+            playModeStateChanged?.Invoke(PlayModeStateChange.EnteredPlayMode);
         }
 
         /// <summary>
@@ -133,6 +149,7 @@ namespace UnityEditor
         /// </summary>
         public static void ExitPlaymode()
         {
+            playModeStateChanged?.Invoke(PlayModeStateChange.ExitingPlayMode);
             var made = GameObject.all.Skip(s_FirstPlayModeObject).ToList();
             GameObject.all.RemoveRange(s_FirstPlayModeObject, made.Count);
             foreach (var component in made.SelectMany(gameObject => gameObject.components))
