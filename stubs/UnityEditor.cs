@@ -64,6 +64,7 @@ namespace UnityEditor
             var asset = (T)Activator.CreateInstance(typeof(T), true);
             FieldInfo arrayField = null;
             var items = new List<string>();
+            // The closing ":" line ends a list that stands last in the file.
             foreach (var line in File.ReadLines(assetPath).Select(line => line.Trim()).Append(":"))
             {
                 if (line.StartsWith("- "))
