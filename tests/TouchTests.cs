@@ -32,6 +32,10 @@ namespace GartaTix.Tests
             Assert.False(markers[0].gameObject.activeSelf);
             Frame(Touch(1, TouchPhase.Began, 70, 80));
             Assert.Equal((true, new Vector3(70, 80, 0)), (markers[0].gameObject.activeSelf, markers[0].position));
+
+            Frame(Touch(3, TouchPhase.Began, 1, 1));
+            Frame(Touch(3, TouchPhase.Moved, 2, 2), Touch(1, TouchPhase.Moved, 90, 90));
+            Assert.Equal(new Vector3(90, 90, 0), markers[0].position);
         }
 
         [Fact]

@@ -44,9 +44,11 @@ namespace GartaTixWASM.GartaTixPreview
                         continue;
                     }
 
-                    // Returns null when every marker in the pool is active, so there are at most
-                    // as many markers as array entries.
+                    // Returns null when every marker in the pool is active; that touch is then
+                    // left unmapped, so there are at most as many markers as array entries.
                     rectTransform = GetFreeRectTransform();
+                    if (rectTransform == null)
+                        continue;
                     _touchIndexToRectTransform[touch.touchId] = rectTransform;
                     rectTransform.gameObject.SetActive(true);
                 }
