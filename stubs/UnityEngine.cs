@@ -24,6 +24,21 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Destroys a GameObject at once, where Unity waits for the frame's end: OnDisable then
+        /// OnDestroy on each of its components. Null or an object already gone is let be.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+            if (obj is not GameObject gameObject || !GameObject.all.Remove(gameObject))
+                return;
+            foreach (var component in gameObject.components)
+            {
+                component.Call("OnDisable");
+                component.Call("OnDestroy");
+            }
+        }
+
+        /// <summary>
         /// The stand-in unloads nothing on a scene change, so every object outlives it already.
         /// </summary>
         public static void DontDestroyOnLoad(Object target)

@@ -56,7 +56,7 @@ namespace GartaTix.Tests
             settings.microphoneDeviceIndex = "2";
             Assert.Equal(2, Sender().sourceDeviceIndex);
             settings.microphoneDeviceIndex = string.Empty;
-            Assert.Throws<FormatException>(() => Sender());
+            Assert.Equal(0, Sender().sourceDeviceIndex);
         }
 
         [Fact]
@@ -85,6 +85,17 @@ namespace GartaTix.Tests
             sender.source = AudioStreamSource.AudioListener;
             listener.FilterRead(new[] { 0.25f }, 1);
             Assert.Equal(new[] { 0.5f, -0.5f }, sender.data);
+        }
+
+        [Fact]
+        public void DestroyedPreviewLeavesLaterScenesAlone()
+        {
+            UnityEngine.Object.Destroy(StartPreview(ScriptableObject.CreateInstance<PreviewSettings>()).gameObject);
+            var listener = new GameObject("Main Camera").AddComponent<AudioListener>();
+
+            SceneManager.SetActiveScene(SceneManager.CreateScene("Level1"));
+
+            Assert.Null(listener.gameObject.GetComponent<AutoAudioFilter>());
         }
 
         [Fact]

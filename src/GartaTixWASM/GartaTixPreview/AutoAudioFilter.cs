@@ -23,13 +23,15 @@ namespace GartaTixWASM.GartaTixPreview
         /// </summary>
         private void OnAudioFilterRead(float[] data, int channels)
         {
-            if (_sender == null || _sender.source != AudioStreamSource.APIOnly)
+            // One read of the field, as OnDestroy may clear it on the main thread meanwhile.
+            var sender = _sender;
+            if (sender == null || sender.source != AudioStreamSource.APIOnly)
                 return;
 
             // The temp native copy exists only for this call and is disposed right after SetData
             // returns.
             NativeArray<float> audioData = new(data, Allocator.Temp);
-            _sender.SetData(audioData.AsReadOnly(), channels);
+            sender.SetData(audioData.AsReadOnly(), channels);
             audioData.Dispose();
         }
 

@@ -91,8 +91,8 @@ namespace GartaTixWASM.GartaTixPreview
                     _audioStreamSender.audioSource = GameObject.Find(settings.audioSourceName).GetComponent<AudioSource>();
                     break;
                 case AudioStreamSource.Microphone:
-                    // int.Parse throws on an empty or non-numeric index, and Init stops there.
-                    _audioStreamSender.sourceDeviceIndex = int.Parse(settings.microphoneDeviceIndex);
+                    // An empty or non-numeric index, as in new settings, takes the first device.
+                    _audioStreamSender.sourceDeviceIndex = int.TryParse(settings.microphoneDeviceIndex, out var deviceIndex) ? deviceIndex : 0;
                     break;
                 case AudioStreamSource.APIOnly:
                     // nothing to do
@@ -167,6 +167,8 @@ namespace GartaTixWASM.GartaTixPreview
         public void OnDestroy()
         {
             WXRuntimeExtEnvDef.IsPreviewing = false;
+            SceneManager.activeSceneChanged -= OnChangedActiveScene;
+            Destroy(_pointerCanvas);
             _signaling.Stop();
             _signaling = null;
             _broadcast = null;
