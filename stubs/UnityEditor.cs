@@ -151,13 +151,8 @@ namespace UnityEditor
         public static void ExitPlaymode()
         {
             playModeStateChanged?.Invoke(PlayModeStateChange.ExitingPlayMode);
-            var made = GameObject.all.Skip(s_FirstPlayModeObject).ToList();
-            GameObject.all.RemoveRange(s_FirstPlayModeObject, made.Count);
-            foreach (var component in made.SelectMany(gameObject => gameObject.components))
-            {
-                component.Call("OnDisable");
-                component.Call("OnDestroy");
-            }
+            foreach (var gameObject in GameObject.all.Skip(s_FirstPlayModeObject).ToList())
+                Object.Destroy(gameObject);
         }
     }
 
