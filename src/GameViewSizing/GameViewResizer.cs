@@ -25,7 +25,7 @@ namespace GameViewSizing
         internal void ApplyCustomSize(Vector2 size, string name)
         {
             var assembly = typeof(Editor).Assembly;
-            var type = assembly.GetType("UnityEditor.GameView");
+            var gameViewType = assembly.GetType("UnityEditor.GameView");
             var gameViewSizesType = assembly.GetType("UnityEditor.GameViewSizes");
             if (gameViewSizesType == null)
             {
@@ -33,8 +33,8 @@ namespace GameViewSizing
                 return;
             }
 
-            var singleType = typeof(ScriptableSingleton<>).MakeGenericType(gameViewSizesType);
-            var instanceProp = singleType.GetProperty("instance", BindingFlags.Public | BindingFlags.Static);
+            var singletonType = typeof(ScriptableSingleton<>).MakeGenericType(gameViewSizesType);
+            var instanceProp = singletonType.GetProperty("instance", BindingFlags.Public | BindingFlags.Static);
             object instance;
             if (instanceProp != null)
                 instance = instanceProp.GetValue(null);
@@ -122,8 +122,8 @@ namespace GameViewSizing
                 // 增加game window尺寸
                 var gameViewSizeTypeType = assembly.GetType("UnityEditor.GameViewSizeType");
                 var gameViewSizeType = Enum.Parse(gameViewSizeTypeType, "FixedResolution");
-                var ctor = assembly.GetType("UnityEditor.GameViewSize");
-                var gameViewSize = Activator.CreateInstance(ctor, gameViewSizeType, (int)size.x, (int)size.y, name);
+                var gameViewSizeClass = assembly.GetType("UnityEditor.GameViewSize");
+                var gameViewSize = Activator.CreateInstance(gameViewSizeClass, gameViewSizeType, (int)size.x, (int)size.y, name);
 
                 var addCustomSize = gameViewSizeGroupType.GetMethod("AddCustomSize", BindingFlags.Public | BindingFlags.Instance);
                 // The new entry is appended, so its index equals the count taken before adding.
@@ -146,7 +146,7 @@ namespace GameViewSizing
             }
 
             // If nothing matched and adding failed, targetIndex is still totalCount here.
-            var selectedSizeIndexProp = type.GetProperty("selectedSizeIndex", BindingFlags.NonPublic | BindingFlags.Instance);
+            var selectedSizeIndexProp = gameViewType.GetProperty("selectedSizeIndex", BindingFlags.NonPublic | BindingFlags.Instance);
             if (selectedSizeIndexProp != null)
             {
                 var setMethod = selectedSizeIndexProp.GetSetMethod(true);
@@ -158,7 +158,7 @@ namespace GameViewSizing
             }
 
             // The zoom area is refreshed after selecting so the view picks up the new size.
-            var updateZoomMethod = type.GetMethod("UpdateZoomAreaAndParent", BindingFlags.Instance | BindingFlags.NonPublic);
+            var updateZoomMethod = gameViewType.GetMethod("UpdateZoomAreaAndParent", BindingFlags.Instance | BindingFlags.NonPublic);
             if (updateZoomMethod != null)
                 updateZoomMethod.Invoke(_host, null);
             else
@@ -167,8 +167,8 @@ namespace GameViewSizing
             }
 
             // Copy the render size into targetSize so the view uses the new resolution at once.
-            var targetSizeProp = type.GetProperty("targetSize", BindingFlags.NonPublic | BindingFlags.Instance);
-            var targetRenderSizeProp = type.GetProperty("targetRenderSize", BindingFlags.NonPublic | BindingFlags.Instance);
+            var targetSizeProp = gameViewType.GetProperty("targetSize", BindingFlags.NonPublic | BindingFlags.Instance);
+            var targetRenderSizeProp = gameViewType.GetProperty("targetRenderSize", BindingFlags.NonPublic | BindingFlags.Instance);
             if (targetSizeProp != null && targetRenderSizeProp != null)
             {
                 var getMethod = targetRenderSizeProp.GetGetMethod(true);
