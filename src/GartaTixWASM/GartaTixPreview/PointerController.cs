@@ -13,7 +13,7 @@ namespace GartaTixWASM.GartaTixPreview
     {
         public RectTransform[] pointerRectTransforms;
 
-        private readonly Dictionary<int, RectTransform> _touchIndexToRectTransform = new();
+        private readonly Dictionary<int, RectTransform> _touchIdToRectTransform = new();
 
         public void OnEnable()
         {
@@ -38,7 +38,7 @@ namespace GartaTixWASM.GartaTixPreview
                 {
                     // A Began touch whose id is already mapped is skipped so an in-use marker is
                     // not taken over.
-                    if (_touchIndexToRectTransform.ContainsKey(touch.touchId))
+                    if (_touchIdToRectTransform.ContainsKey(touch.touchId))
                     {
                         Debug.LogError("[Gartatix Preview] Touch ID already exists: " + touch.touchId);
                         continue;
@@ -49,26 +49,26 @@ namespace GartaTixWASM.GartaTixPreview
                     rectTransform = GetFreeRectTransform();
                     if (rectTransform == null)
                         continue;
-                    _touchIndexToRectTransform[touch.touchId] = rectTransform;
+                    _touchIdToRectTransform[touch.touchId] = rectTransform;
                     rectTransform.gameObject.SetActive(true);
                 }
                 else
                 {
                     // Touches that began without a mapping are ignored.
-                    if (!_touchIndexToRectTransform.ContainsKey(touch.touchId))
+                    if (!_touchIdToRectTransform.ContainsKey(touch.touchId))
                     {
                         Debug.LogError("[Gartatix Preview] Touch ID not found: " + touch.touchId);
                         continue;
                     }
 
-                    rectTransform = _touchIndexToRectTransform[touch.touchId];
+                    rectTransform = _touchIdToRectTransform[touch.touchId];
                     if (touch.phase == UnityEngine.InputSystem.TouchPhase.Ended ||
                         touch.phase == UnityEngine.InputSystem.TouchPhase.Canceled)
                     {
                         // The marker is freed back to the pool on Ended or Canceled, yet still
                         // moved to the final position below.
                         rectTransform.gameObject.SetActive(false);
-                        _touchIndexToRectTransform.Remove(touch.touchId);
+                        _touchIdToRectTransform.Remove(touch.touchId);
                     }
                 }
 
