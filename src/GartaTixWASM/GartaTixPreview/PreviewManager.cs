@@ -40,8 +40,8 @@ namespace GartaTixWASM.GartaTixPreview
                     return;
                 }
 
-                var helper = new GameViewResizer(gameViewInstance);
-                helper.ApplyCustomSize(new Vector2(width, height), Constants.AspectName);
+                var resizer = new GameViewResizer(gameViewInstance);
+                resizer.ApplyCustomSize(new Vector2(width, height), Constants.AspectName);
             }
             catch (TargetInvocationException e)
             {
