@@ -78,8 +78,7 @@ namespace GartaTixWASM.GartaTixPreview
 
         private RectTransform GetFreeRectTransform()
         {
-            var freeRectTransform = pointerRectTransforms.FirstOrDefault(rectTransform => !rectTransform.gameObject.activeSelf);
-            return freeRectTransform;
+            return pointerRectTransforms.FirstOrDefault(rectTransform => !rectTransform.gameObject.activeSelf);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace GartaTixWASM.GartaTixPreview
 
             // rawPosition holds the start position and deltaTime is the time since the touch
             // began, not since the last frame; pressure is capped at 1.
-            var unityTouch = new Touch
+            return new Touch
             {
                 fingerId = touch.touchId,
                 position = touch.screenPosition,
@@ -105,7 +105,6 @@ namespace GartaTixWASM.GartaTixPreview
                 radius = touch.radius.magnitude,
                 radiusVariance = 0
             };
-            return unityTouch;
         }
     }
 }
